@@ -14,8 +14,8 @@ public class JobTests
     private GameObject ball => player.gameObject;
     private Transform tower => player.Cylinder.transform;
 
-    private void Touch(Collider segment) => ball.SendMessage("OnCollisionEnter", new Collision(segment));
-    private void TouchBlue(Transform ring) => Touch(ring.GetChild(Program.Blue(ring)[0]).GetComponent<Collider>());
+    private void Collide(Collider segment) => ball.SendMessage("OnCollisionEnter", new Collision(segment));
+    private void CollideBlue(Transform ring) => Collide(ring.GetChild(Program.Blue(ring)[0]).GetComponent<Collider>());
     private void FallThrough(Transform ring) => ball.SendMessage("OnTriggerEnter", ring.GetChild(Program.Hidden(ring)[0]).GetComponent<Collider>());
     private bool BallIsTrigger => ball.GetComponent<Collider>().isTrigger;
 
@@ -66,15 +66,15 @@ public class JobTests
         Transform stage = tower.GetChild(0);
         Vector3 bounce = Vector3.up * (player.force * 0.02f);
         player._rigidbody.velocity = new Vector3(1, -10, 0);
-        Touch(Program.Solid(stage));
+        Collide(Program.Solid(stage));
         Assert.True(player.collisionAudio.isPlaying);
         Assert.Equal(37, stage.childCount);
         Assert.Equal(bounce, player._rigidbody.velocity);
         player._rigidbody.velocity = Vector3.zero;
-        Touch(Program.Solid(stage));
+        Collide(Program.Solid(stage));
         Assert.Equal(Vector3.zero, player._rigidbody.velocity);
         ball.SendMessage("OnCollisionExit", (Collision)null);
-        Touch(Program.Solid(stage));
+        Collide(Program.Solid(stage));
         Assert.Equal(bounce, player._rigidbody.velocity);
         Time.Frame(0.02f);
         Assert.InRange(Camera.main.transform.position.y, 3, 3.99f);
@@ -85,13 +85,13 @@ public class JobTests
     {
         Collider segment = Program.Solid(tower.GetChild(1));
         segment.enabled = false;
-        Touch(segment);
+        Collide(segment);
         Assert.Equal(new Vector3(0, -5, 0), player._rigidbody.velocity);
         Assert.False(BallIsTrigger);
 
         ball.SendMessage("OnCollisionExit", (Collision)null);
         Time.Frame(1.1f);
-        Touch(Program.Solid(tower.GetChild(1)));
+        Collide(Program.Solid(tower.GetChild(1)));
         Assert.True(BallIsTrigger);
         Time.Frame(0.55f);
         Assert.False(BallIsTrigger);
@@ -134,7 +134,7 @@ public class JobTests
     [Fact]
     public void RingsKeepComing()
     {
-        Touch(Program.Solid(tower.GetChild(0)));
+        Collide(Program.Solid(tower.GetChild(0)));
         ball.transform.position = new Vector3(0, tower.GetChild(7).position.y - 1, -1);
         Time.Frame(0.02f);
         Assert.Equal(11, tower.childCount);
@@ -146,12 +146,12 @@ public class JobTests
     {
         Transform ring = tower.GetChild(1);
         ball.GetComponent<Collider>().isTrigger = true;
-        TouchBlue(ring);
+        CollideBlue(ring);
         Assert.False(player.Panel.activeSelf);
         Assert.Equal(2, Time.timeScale);
 
         ball.GetComponent<Collider>().isTrigger = false;
-        TouchBlue(ring);
+        CollideBlue(ring);
         Assert.True(player.Panel.activeSelf);
         Assert.Equal(0, Time.timeScale);
     }
@@ -159,7 +159,7 @@ public class JobTests
     [Fact]
     public void ReviveUnpaidStaysPaused()
     {
-        TouchBlue(tower.GetChild(1));
+        CollideBlue(tower.GetChild(1));
         player.fuhuo_Btn.onClick.Invoke();
         Assert.True(player.Panel.activeSelf);
         Assert.Equal(0, Time.timeScale);
@@ -169,7 +169,7 @@ public class JobTests
     public void RevivePaid()
     {
         Vector3 deathSpot = ball.transform.position;
-        TouchBlue(tower.GetChild(1));
+        CollideBlue(tower.GetChild(1));
         Billing.paid = true;
         player.fuhuo_Btn.onClick.Invoke();
         Billing.paid = false;
