@@ -265,9 +265,9 @@ public class Player : MonoBehaviour
             Cylinder.transform.localEulerAngles = new Vector3(0, Cylinder.transform.localEulerAngles.y - Input.GetAxis("Mouse X"), 0);
             _currentScale.transform.localEulerAngles = new Vector3(0, stage.transform.localEulerAngles.y - Input.GetAxis("Mouse X"), 0);
         }
-        // Only while the score is exactly 30: a press of up to 0.2 seconds lets the ball fall
-        // straight through rings, a longer hold turns collision back on.
-        if (score==30)
+        // Only while the score is exactly 30, or a press begun then is held: a press of up to 0.2
+        // seconds lets the ball fall straight through rings, a longer hold turns collision back on.
+        if (score==30 || isPlay)
         {
             baozou = true;
             if (Input.GetMouseButtonDown(0))
@@ -492,9 +492,8 @@ public class Player : MonoBehaviour
     private void OnTriggerEnter(Collider other)
     {
         sankai(other);
-        // Shows the score before xiaochu adds the point, so the display lags one ring behind.
-        TotalScoreText.text = score.ToString();
         xiaochu(other);
+        TotalScoreText.text = score.ToString();
 
     }
 

@@ -102,7 +102,7 @@ public class JobTests
     {
         Transform stage = tower.GetChild(0);
         FallThrough(stage);
-        Assert.Equal("0", player.TotalScoreText.text);
+        Assert.Equal("1", player.TotalScoreText.text);
         Assert.Equal("Null", stage.tag);
         Assert.Equal(9, tower.childCount);
         for (int i = 0; i < 36; i++)
@@ -117,7 +117,7 @@ public class JobTests
         Assert.False(stage.gameObject.activeSelf);
 
         FallThrough(tower.GetChild(1));
-        Assert.Equal("1", player.TotalScoreText.text);
+        Assert.Equal("2", player.TotalScoreText.text);
     }
 
     [Fact]
@@ -128,7 +128,7 @@ public class JobTests
         ball.SendMessage("OnTriggerStay", stage.GetChild(Program.Hidden(stage)[0]).GetComponent<Collider>());
         Assert.Equal(9, tower.childCount);
         FallThrough(tower.GetChild(1));
-        Assert.Equal("1", player.TotalScoreText.text);
+        Assert.Equal("2", player.TotalScoreText.text);
     }
 
     [Fact]
@@ -210,6 +210,13 @@ public class JobTests
         Input.Release(0);
         Assert.True(BallIsTrigger);
         Time.Frame(0.05f);
+
+        Input.Press(0);
+        Time.Frame(0.05f);
+        FallThrough(tower.GetChild(30));
+        Input.Release(0);
+        Time.Frame(0.05f);
+        Assert.False(BallIsTrigger);
     }
 
     [Fact]
