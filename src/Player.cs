@@ -21,14 +21,14 @@ public class Player : MonoBehaviour
     //圆盘预制体
     public GameObject Scale;
     //产生一个随机数
-    int a;
+    int gapStart;
     //旋转圆柱体
     public GameObject Cylinder;
     private  GameObject _currentScale;
     private Vector3 record;
     //圆盘
     private GameObject currentTorus;
-    private GameObject mianCamera;
+    private GameObject mainCamera;
 
     private Vector3 pos;
     //游戏Player层四个quan
@@ -52,7 +52,7 @@ public class Player : MonoBehaviour
     public int downforce;
     private Touch oldTouch1;  //上次触摸点1(手指1)
     private Touch oldTouch2;  //上次触摸点2(手指2)
-    private bool i = true;
+    private bool canBounce = true;
     private int index2 = 0;
     private Vector3 aa = Vector3.zero;
     private bool shengcheng = true;
@@ -146,15 +146,15 @@ public class Player : MonoBehaviour
 
         //产生1-9的随机数
 
-        a = UnityEngine.Random.Range(1, 10);
+        gapStart = UnityEngine.Random.Range(1, 10);
 
-        // Turns children a and a+1 of the starting ring into invisible triggers, the gap the ball
-        // drops through.
+        // Turns children gapStart and gapStart+1 of the starting ring into invisible triggers, the gap
+        // the ball drops through.
         for (int index = 0; index <2; index++)
         {
-            stage.transform.GetChild(a + index).GetComponent<MeshCollider>().convex = true;         //设置为凸型
-            stage.transform.GetChild(a + index).GetComponent<MeshCollider>().isTrigger = true;         //设置为触发器
-            stage.transform.GetChild(a + index).GetComponent<MeshRenderer>().enabled = false;
+            stage.transform.GetChild(gapStart + index).GetComponent<MeshCollider>().convex = true;         //设置为凸型
+            stage.transform.GetChild(gapStart + index).GetComponent<MeshCollider>().isTrigger = true;         //设置为触发器
+            stage.transform.GetChild(gapStart + index).GetComponent<MeshRenderer>().enabled = false;
         }
 
         kong = stage;
@@ -177,7 +177,7 @@ public class Player : MonoBehaviour
 
         //记录小球和相机的距离
         offset = transform.position - playerTransform.position;
-        mianCamera = Camera.main.gameObject;
+        mainCamera = Camera.main.gameObject;
     }
 
     /// <summary>
@@ -205,8 +205,8 @@ public class Player : MonoBehaviour
     }
 
     /// <summary>
-    /// Clears velocity first so every bounce reaches the same height whatever the fall speed; i
-    /// blocks a second push until OnCollisionExit.
+    /// Clears velocity first so every bounce reaches the same height whatever the fall speed;
+    /// clearing canBounce blocks a second push until OnCollisionExit.
     /// </summary>
     void Adforce()
     {
@@ -214,7 +214,7 @@ public class Player : MonoBehaviour
 
         _rigidbody.velocity = new Vector3(0, 0, 0);
         _rigidbody.AddForce(Vector3.up * force);
-        i = false;
+        canBounce = false;
     }
 
     /// <summary>
@@ -334,8 +334,8 @@ public class Player : MonoBehaviour
         {
             // Eases the camera toward 3 units above the last ring hit; a factor of deltaTime*2
             // closes about 2% of the gap per frame at 100 fps.
-            presentPos = Vector3.Lerp(mianCamera.transform.position,
-            new Vector3(mianCamera.transform.position.x, currentTorus.transform.position.y + 3, mianCamera.transform.position.z),
+            presentPos = Vector3.Lerp(mainCamera.transform.position,
+            new Vector3(mainCamera.transform.position.x, currentTorus.transform.position.y + 3, mainCamera.transform.position.z),
            Time.deltaTime * 2);
         }
         catch (NullReferenceException)
@@ -353,7 +353,7 @@ public class Player : MonoBehaviour
         }
 
 
-        mianCamera.transform.position = presentPos;
+        mainCamera.transform.position = presentPos;
         if (dangqian != null)
         {
             if (transform.position.y < dangqian.transform.position.y + 0.8)
@@ -376,7 +376,7 @@ public class Player : MonoBehaviour
     private void CreatBox()
     {
         // Picks segments 10 to 30 and the next one (up to 31) to colour blue.
-        int yellow = UnityEngine.Random.Range(10, 30);
+        int blue = UnityEngine.Random.Range(10, 30);
 
         index2++;
         //生成一个圆盘 放到圆柱体下 y轴比上一个圆盘低3 随机旋转
@@ -396,16 +396,16 @@ public class Player : MonoBehaviour
             pos = stage.transform.position;
             index2 = 0;
         }
-        // Hides 9 children from a onward as the gap, so a up to 9 reaches child 17; a gap can
-        // overlap the blue pair.
+        // Hides 9 children from gapStart onward as the gap, so gapStart up to 9 reaches child 17;
+        // a gap can overlap the blue pair.
         for (int index = 0; index < 9; index++)
         {
-            stage.transform.GetChild(a + index).GetComponent<MeshCollider>().convex = true;         //设置为凸型
-            stage.transform.GetChild(a + index).GetComponent<MeshCollider>().isTrigger = true;         //设置为触发器
-            stage.transform.GetChild(a + index).GetComponent<MeshRenderer>().enabled = false;
+            stage.transform.GetChild(gapStart + index).GetComponent<MeshCollider>().convex = true;         //设置为凸型
+            stage.transform.GetChild(gapStart + index).GetComponent<MeshCollider>().isTrigger = true;         //设置为触发器
+            stage.transform.GetChild(gapStart + index).GetComponent<MeshRenderer>().enabled = false;
 
-            stage.transform.GetChild(yellow).GetComponent<MeshRenderer>().material.color = Color.blue;
-            stage.transform.GetChild(yellow + 1).GetComponent<MeshRenderer>().material.color = Color.blue;
+            stage.transform.GetChild(blue).GetComponent<MeshRenderer>().material.color = Color.blue;
+            stage.transform.GetChild(blue + 1).GetComponent<MeshRenderer>().material.color = Color.blue;
 
         }
 
@@ -468,7 +468,7 @@ public class Player : MonoBehaviour
 
         // When the touched segment's collider is disabled, the ball is pushed down instead of
         // bouncing.
-        if (i)
+        if (canBounce)
         {
             if (collision.transform.GetComponent<Collider>().enabled)
             {
@@ -482,7 +482,7 @@ public class Player : MonoBehaviour
     }
     private void OnCollisionExit(Collision collision)
     {
-        i = true;
+        canBounce = true;
     }
     private void OnTriggerStay(Collider other)
     {
