@@ -212,7 +212,7 @@ public class Player : MonoBehaviour
     {
         //归零
 
-        _rigidbody.velocity = new Vector3(0, 0, 0);
+        _rigidbody.velocity = Vector3.zero;
         _rigidbody.AddForce(Vector3.up * force);
         canBounce = false;
     }
@@ -380,10 +380,7 @@ public class Player : MonoBehaviour
 
         index2++;
         //生成一个圆盘 放到圆柱体下 y轴比上一个圆盘低3 随机旋转
-        float i;
-        i = -3;
-
-        stage = Instantiate(Scale, _currentScale.transform.position + new Vector3(0, i, 0), Quaternion.identity, Cylinder.transform);
+        stage = Instantiate(Scale, _currentScale.transform.position + new Vector3(0, -3, 0), Quaternion.identity, Cylinder.transform);
         stage.transform.Rotate(new Vector3(0,UnityEngine.Random.Range(0,360),0));
         kong = stage;
         quanQueue.Enqueue(stage);
@@ -423,8 +420,6 @@ public class Player : MonoBehaviour
     }
     private void OnCollisionEnter(Collision collision)
     {
-
-        ContactPoint[] contacts = collision.contacts;
 
         if (!collisionAudio.isPlaying)
         {

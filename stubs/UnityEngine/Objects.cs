@@ -192,15 +192,10 @@ namespace UnityEngine
         public static Camera main => GameObject.all.FirstOrDefault(g => g.tag == "MainCamera")?.GetComponent<Camera>();
     }
 
-    public struct ContactPoint
-    {
-    }
-
     /// <summary>A contact, made by the host for the collider touched.</summary>
     public class Collision
     {
         public Collision(Collider collider) => transform = collider.transform;
         public Transform transform { get; }
-        public ContactPoint[] contacts = new ContactPoint[1];
     }
 }
