@@ -375,7 +375,7 @@ public class Player : MonoBehaviour
     /// </summary>
     private void CreatBox()
     {
-        // Picks segments 10 to 30 and the next one (up to 31) to colour blue.
+        // Picks a segment from 10 to 29 and the next one (up to 30) to colour blue.
         int blue = UnityEngine.Random.Range(10, 30);
 
         index2++;
